@@ -10,6 +10,8 @@ namespace Setup_Bootstrap
         static readonly string _win2kExecutable = @"win_2k\SIVCPInstaller.exe";
         static readonly string _winXpLaterExecutable_64 = @"win_xp_vista_7_8\SIVCPInstaller_x64.exe";
         static readonly string _winXpLaterExecutable_86 = @"win_xp_vista_7_8\SIVCPInstaller_x86.exe";
+        // The launcher's own folder, against which the setup files are both checked and started
+        static readonly string _launcherFolder = Path.GetDirectoryName(Application.ExecutablePath);
 
         /// <summary>
         /// The main entry point for the application.
@@ -26,7 +28,7 @@ namespace Setup_Bootstrap
             // check if this is Windows 2000
             if (winVer.Major == 5 && winVer.Minor == 0)
             {
-                if (File.Exists(_win2kExecutable))
+                if (File.Exists(Path.Combine(_launcherFolder, _win2kExecutable)))
                     executableName = _win2kExecutable;
                 else
                 {
@@ -46,7 +48,7 @@ namespace Setup_Bootstrap
                     //Windows XP to 8.0 - 64 bit OS
                     if (arch == "AMD64")
                     {
-                        if (File.Exists(_winXpLaterExecutable_64))
+                        if (File.Exists(Path.Combine(_launcherFolder, _winXpLaterExecutable_64)))
                             executableName = _winXpLaterExecutable_64;
                         else
                             MessageBox.Show(string.Format("{0}.\n\nCannot find setup file {1}.", "SETUP ERROR", _winXpLaterExecutable_64), "setup",
@@ -55,7 +57,7 @@ namespace Setup_Bootstrap
                     //Windows XP to 8.0 - 32 bit OS
                     else if (arch == "x86")
                     {
-                        if (File.Exists(_winXpLaterExecutable_86))
+                        if (File.Exists(Path.Combine(_launcherFolder, _winXpLaterExecutable_86)))
                             executableName = _winXpLaterExecutable_86;
                         else
                             MessageBox.Show(string.Format("{0}.\n\nCannot find setup file {1}.", "SETUP ERROR", _winXpLaterExecutable_86), "setup",
@@ -76,7 +78,7 @@ namespace Setup_Bootstrap
             {
                 // The relative folder is joined to the launcher's own folder so the installer
                 // beside the package is started.
-                executableName = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), executableName);
+                executableName = Path.Combine(_launcherFolder, executableName);
                 Process.Start(executableName);
                 // The launcher exits with code 0 as soon as the installer is started and does not
                 // wait for it to finish.

@@ -24,9 +24,11 @@ namespace Setup_Bootstrap.Tests
         [InlineData("ARM64", "")]
         public void StartsTheInstallerThatFits(string arch, string output)
         {
+            // Started from the project's folder, not the launcher's own.
             using var launcher = Start(Root(), arch, Path.Combine(Root(), "stubs", "start"));
+            // A launcher held open by an error box fails the test instead of hanging it.
+            if (!launcher.WaitForExit(60000)) launcher.Kill(true);
             Assert.Equal(output, launcher.StandardOutput.ReadToEnd());
-            Assert.True(launcher.WaitForExit(60000));
             Assert.Equal(0, launcher.ExitCode);
         }
 
